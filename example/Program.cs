@@ -56,7 +56,7 @@ void Print(Transform parent, string path)
 	foreach(Transform child in parent)
 	{
 		if(!child.gameObject.activeSelf) continue;
-		RectTransform rect = (RectTransform)child;
+		RectTransform rect = child as RectTransform;
 		string name = path + child.gameObject.name;
 		Graphic graphic = child.GetComponent<Graphic>();
 		if(child.GetComponent<TextController>() != null)
