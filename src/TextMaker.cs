@@ -39,7 +39,7 @@ public class TextMaker : MonoBehaviour
 
 	protected void CreateText(GameObject targetPrefab, bool isSP, bool isWord)
 	{
-		GameObject go = GameObject.Instantiate(targetPrefab) as GameObject;
+		GameObject go = GameObject.Instantiate(targetPrefab);
 		go.transform.SetParent(transform);
 		TextController tc = go.GetComponent<TextController>();
 

@@ -14,9 +14,9 @@ namespace UnityEngine
 	{
 		public string name;
 
-		public static Object Instantiate(Object original)
+		public static T Instantiate<T>(T original) where T : Object
 		{
-			return ((GameObject)original).Clone();
+			return (original as GameObject).Clone() as T;
 		}
 	}
 
