@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The jobs of ../shared/JOBS.md, each through the scene that the example loads, then the rules they rest on.
+// What the game does, through the scene that the example loads, then the rules it rests on.
 public class GameTests
 {
 	protected StringWriter _output = new StringWriter();
